@@ -154,7 +154,7 @@ public class DoodadManager : Singleton<DoodadManager>
 	{
 		foreach (Transform doodad in seaweedContainer.transform)
 		{
-			doodad.transform.Translate(new Vector3(scrollSpeed * Time.deltaTime, 0, 0));
+			doodad.transform.Translate(new Vector3(scrollSpeed * Time.deltaTime, 0, 0), Space.World);
 		}
 	}
 	
@@ -162,7 +162,7 @@ public class DoodadManager : Singleton<DoodadManager>
 	{
 		foreach (Transform doodad in rockContainer.transform)
 		{
-			doodad.transform.Translate(new Vector3(scrollSpeed * Time.deltaTime, 0, 0));
+			doodad.transform.Translate(new Vector3(scrollSpeed * Time.deltaTime, 0, 0), Space.World);
 		}
 	}
 

@@ -395,7 +395,7 @@ public class EnemyManager : Singleton<EnemyManager>
 		List<Zone> zones = new List<Zone>();
 		
 		int numZones = fish.GetComponent<EnemyFish>().numZonesToUse;
-		zones = ZoneManager.Instance.GetOpenZones(numZones, doCheckTopZone:true, doCheckBottomZone:true);
+		zones = ZoneManager.Instance.GetOpenZones(numZones, isRandom:true, requireOpen:true);
 
 		// GetOpenZones may return null when not enough zones are free; the fish then stays
 		// inactive in the pool.

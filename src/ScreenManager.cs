@@ -181,7 +181,7 @@ public class ScreenManager : MonoBehaviour
 	/// <param name="transitionToScreen">Transition to screen.</param>
 	/// <param name="fadeTime">Fade time.</param>
 	/// <param name="switchDuringFade">If set to <c>true</c> switch during fade.</param>
-	public void ChangeScreen( ScreenId transitionToScreen, float fadeTime, bool switchDuringFade ) {
+	public void ChangeScreen( ScreenId transitionToScreen, float fadeTime, bool switchDuringFade = true ) {
 		// A zero or negative fadeTime switches at once, without the fader, and raises neither
 		// FadeInComplete nor FadeOutComplete.
 		if ( fadeTime > 0 ) {

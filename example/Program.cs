@@ -1,0 +1,21 @@
+using System;
+
+/// <summary>
+/// Plays the game from a terminal: one command a line on standard input, a line of state after each.
+/// </summary>
+public static class Program {
+	public static void Main(string[] args) {
+		Host host = new Host(args);
+		Console.WriteLine(host.StateLine());
+		string line;
+		while (!host.HasQuit && (line = Console.ReadLine()) != null) {
+			string output = host.Execute(line);
+			if (output != null) {
+				Console.WriteLine(output);
+			}
+		}
+		if (host.HasQuit) {
+			Console.WriteLine("The game quit.");
+		}
+	}
+}

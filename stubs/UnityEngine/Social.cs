@@ -1,0 +1,44 @@
+// Stand-in for the engine: its social interface, which hands each call to the active platform.
+using System;
+using UnityEngine.SocialPlatforms;
+
+namespace UnityEngine.SocialPlatforms {
+	public interface ILocalUser {
+		bool authenticated { get; }
+		void Authenticate(Action<bool> callback);
+	}
+
+	public interface ISocialPlatform {
+		ILocalUser localUser { get; }
+		void ReportScore(long score, string board, Action<bool> callback);
+		void ReportProgress(string achievementID, double progress, Action<bool> callback);
+		void ShowLeaderboardUI();
+		void ShowAchievementsUI();
+	}
+}
+
+namespace UnityEngine {
+	public static class Social {
+		public static ISocialPlatform Active { get; set; }
+
+		public static ILocalUser localUser {
+			get { return Active.localUser; }
+		}
+
+		public static void ReportScore(long score, string board, Action<bool> callback) {
+			Active.ReportScore(score, board, callback);
+		}
+
+		public static void ReportProgress(string achievementID, double progress, Action<bool> callback) {
+			Active.ReportProgress(achievementID, progress, callback);
+		}
+
+		public static void ShowLeaderboardUI() {
+			Active.ShowLeaderboardUI();
+		}
+
+		public static void ShowAchievementsUI() {
+			Active.ShowAchievementsUI();
+		}
+	}
+}
