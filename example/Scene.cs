@@ -126,7 +126,7 @@ public static class Scene {
 			background.AddComponent<TweenScrollTexture>().speed = new Vector2(0.05f * (i + 1), 0);
 		}
 		Box(Make("Sea Floor", 0, -5), 40, 1, false);
-		Box(Make("Top Area", 0, 5.5f), 40, 5, true).gameObject.AddComponent<TriggerTopArea>();
+		Box(Make("Top Area", 0, 4.9f), 40, 6.2f, true).gameObject.AddComponent<TriggerTopArea>();
 		Box(Make("Bottom Area", 0, -4.2f), 40, 0.6f, true).gameObject.AddComponent<TriggerBottomArea>();
 		GameObject emerge = Make("Emerge", 0, 5.8f);
 		Box(emerge, 40, 4.4f, true);
