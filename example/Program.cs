@@ -14,6 +14,8 @@ public static class Program {
 				Console.WriteLine(output);
 			}
 		}
+		// The engine writes the preferences to disk when the application quits.
+		UnityEngine.PlayerPrefs.Save();
 		if (host.HasQuit) {
 			Console.WriteLine("The game quit.");
 		}

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -6,18 +7,17 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test plays the scene that example/ builds, with its prefs in a file of its own.
+/// Each test plays the scene that example/ builds, through the example's own commands, with its
+/// saved data in a file of its own and Random seeded.
 /// </summary>
 public abstract class GameTest : IDisposable {
 	protected readonly string prefs = Path.GetTempFileName();
 	protected Host host;
 
-	protected Host Start(params string[] options) {
-		string[] all = new string[options.Length + 4];
-		new[] { "--prefs", prefs, "--seed", "7" }.CopyTo(all, 0);
-		options.CopyTo(all, 4);
-		host = new Host(all);
-		return host;
+	protected void Start(params string[] options) {
+		List<string> all = new List<string> { "--prefs", prefs, "--seed", "7" };
+		all.AddRange(options);
+		host = new Host(all.ToArray());
 	}
 
 	protected void Run(params string[] commands) {
@@ -26,7 +26,35 @@ public abstract class GameTest : IDisposable {
 		}
 	}
 
+	/// <summary>
+	/// From the start to the first frame of play.
+	/// </summary>
+	protected void Play() {
+		Run("wait 5", "click play", "wait 1", "click ready");
+	}
+
+	protected static ScreenManager.ScreenId CurrentScreen {
+		get { return UnityEngine.Object.FindObjectOfType<ScreenManager>().currentScreen.screen; }
+	}
+
+	protected static GameObject Player {
+		get { return FishMinigameManager.Instance.Player; }
+	}
+
+	protected static CustomPlatformerCharacter2D Fish {
+		get { return Player.GetComponent<CustomPlatformerCharacter2D>(); }
+	}
+
+	protected static UIEventHandler UI {
+		get { return UnityEngine.Object.FindObjectOfType<UIEventHandler>(); }
+	}
+
+	protected static MelbeTiaTools.RBAchievement.Status Achievement(string id) {
+		return SocialManager.Instance.FindLocalAchievement(id).status;
+	}
+
 	public void Dispose() {
+		Assert.Null(Engine.LastException);
 		File.Delete(prefs);
 	}
 }
