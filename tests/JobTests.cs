@@ -49,7 +49,8 @@ public class JobTests : GameTest {
 		Run("click ready");
 		Assert.Equal(ScreenManager.ScreenId.Playing, CurrentScreen);
 		Assert.False(control.InputDisabled);
-		Assert.False(control.ForceSwim);
+		Run("wait 2");
+		Assert.True(Fish.IsSittingOnBottom);
 	}
 
 	[Fact]
@@ -265,6 +266,7 @@ public class JobTests : GameTest {
 		Assert.False(GameDataManager.GetBoolPreference(GameDataManager.USING_CLOUD_SERVICES, false));
 
 		GameDataManager.SetBoolPreference(GameDataManager.USING_CLOUD_SERVICES, true);
+		PlayerPrefs.Save();
 		Start();
 		Run("decline", "wait 0.1");
 		Assert.False(SocialManager.Instance.authenticated);

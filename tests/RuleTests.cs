@@ -49,8 +49,10 @@ public class RuleTests : GameTest {
 		for (int i = 2; i < 8; i++) {
 			manager.zones[i].Claim();
 		}
-		// Zones 8, 9 and 0 are open, but a run does not wrap from the top to zone 0.
-		Assert.Null(manager.GetOpenZones(3, false, true));
+		// Zones 8, 9 and 0 are open, but a run does not wrap from the top to zone 0, from any start.
+		for (int i = 0; i < 5; i++) {
+			Assert.Null(manager.GetOpenZones(3, true, true));
+		}
 		Assert.Equal(new List<int> { 8, 9 }, Indexes(manager.GetOpenZones(2, true, true)));
 		manager.zones[0].Claim();
 		manager.zones[8].Claim();
