@@ -24,7 +24,7 @@ namespace UnityEngine {
 		static List<Action> nextFrame = new List<Action>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 		static bool loaded;
-		static double fixedLeft;
+		static double fixedTime;
 
 		/// <summary>
 		/// The last exception that a script threw; the engine logs it and goes on, as the real one does.
@@ -48,7 +48,7 @@ namespace UnityEngine {
 			coroutines.Clear();
 			nextFrame.Clear();
 			loaded = false;
-			fixedLeft = 0;
+			fixedTime = 0;
 			LastException = null;
 			Time.Reset();
 			Input.Reset();
@@ -95,17 +95,17 @@ namespace UnityEngine {
 			}
 			StartPass();
 			double scaled = FrameTime * Time.timeScale;
-			double frameStart = Time.now;
-			fixedLeft += scaled;
-			while (fixedLeft >= Time.fixedDeltaTime - 1e-6) {
-				fixedLeft -= Time.fixedDeltaTime;
-				Time.now += Time.fixedDeltaTime;
+			double frameEnd = Time.now + scaled;
+			// The fixed steps catch up with the frame's time, so fixed time never runs ahead of it.
+			while (fixedTime + Time.fixedDeltaTime <= frameEnd + 1e-6) {
+				fixedTime += Time.fixedDeltaTime;
+				Time.now = fixedTime;
 				Time.inFixedStep = true;
 				Broadcast("FixedUpdate");
 				Physics2D.Step(Time.fixedDeltaTime);
 				Time.inFixedStep = false;
 			}
-			Time.now = frameStart + scaled;
+			Time.now = frameEnd;
 			Time.frameDelta = (float)scaled;
 			StartPass();
 			Broadcast("Update");

@@ -79,9 +79,6 @@ namespace UnityEngine {
 		public string tag = "Untagged";
 		public Transform transform { get; private set; }
 
-		public GameObject() : this("New Game Object") {
-		}
-
 		public GameObject(string name) {
 			this.name = name;
 			transform = new Transform();
@@ -162,10 +159,6 @@ namespace UnityEngine {
 		public override string name {
 			get { return gameObject.name; }
 			set { gameObject.name = value; }
-		}
-
-		public string tag {
-			get { return gameObject.tag; }
 		}
 
 		public T GetComponent<T>() where T : Object {
