@@ -116,7 +116,7 @@ public class JobTests : GameTest {
 			EnemyManager.Instance.RemoveLingeringEnemies();
 		}
 		Assert.True(Fish.IsFloatingOnTop);
-		while (GameObject.FindGameObjectsWithTag(Tags.OBSTACLE).Length == 0) {
+		for (int i = 0; i < 100 && GameObject.FindGameObjectsWithTag(Tags.OBSTACLE).Length == 0; i++) {
 			Run("hold 0.05");
 		}
 		RocketFish rocket = Object.FindObjectOfType<RocketFish>();
@@ -137,7 +137,7 @@ public class JobTests : GameTest {
 			gone = one.gameObject.activeSelf ? gone : one;
 		}
 		Assert.NotNull(gone);
-		while (!gone.gameObject.activeSelf) {
+		for (int i = 0; i < 100 && !gone.gameObject.activeSelf; i++) {
 			Run("wait 0.1");
 		}
 		Assert.InRange(gone.position.x, 9.8f, 10);
@@ -158,9 +158,12 @@ public class JobTests : GameTest {
 	public void AHitKillsTheFishAndTheGameOverScreenShowsTheSavedBest() {
 		Start();
 		Play();
-		while (!Fish.IsDead) {
-			Run("wait 0.1");
+		// The player keeps the fish in mid water, out of the rocks' way, until an enemy fish hits it.
+		for (int i = 0; i < 1200 && !Fish.IsDead; i++) {
+			Run(Player.transform.position.y < 0 ? "hold 0.05" : "wait 0.05");
 		}
+		Assert.True(Fish.IsDead);
+		Assert.True(Player.transform.position.y > -3);
 		Assert.Contains("death", AudioSource.played);
 		Run("wait 0.3");
 		Assert.Equal(ScreenManager.ScreenId.Playing, CurrentScreen);
