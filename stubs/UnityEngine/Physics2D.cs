@@ -59,12 +59,15 @@ namespace UnityEngine {
 
 		internal static void Step(float dt) {
 			List<Collider2D> colliders = new List<Collider2D>();
+			List<Rigidbody2D> bodies = new List<Rigidbody2D>();
 			foreach (GameObject go in Engine.LiveObjects().ToArray()) {
 				if (go.activeInHierarchy) {
-					go.GetComponent<Rigidbody2D>()?.Integrate(dt);
+					Rigidbody2D body = go.GetComponent<Rigidbody2D>();
+					body?.Integrate(dt);
 					foreach (Component component in go.components) {
 						if (component is Collider2D collider && collider.enabled) {
 							colliders.Add(collider);
+							bodies.Add(body);
 						}
 					}
 				}
@@ -74,8 +77,8 @@ namespace UnityEngine {
 				for (int j = i + 1; j < colliders.Count; j++) {
 					Collider2D a = colliders[i];
 					Collider2D b = colliders[j];
-					Rigidbody2D bodyA = a.GetComponent<Rigidbody2D>();
-					Rigidbody2D bodyB = b.GetComponent<Rigidbody2D>();
+					Rigidbody2D bodyA = bodies[i];
+					Rigidbody2D bodyB = bodies[j];
 					if (a.gameObject == b.gameObject || (bodyA == null && bodyB == null)) {
 						continue;
 					}
