@@ -220,8 +220,10 @@ public static class Scene {
 		GameObject zones = new GameObject("ZoneManager");
 		ZoneManager zoneManager = zones.AddComponent<ZoneManager>();
 		zoneManager.zonePrefab = Engine.Prefab(zone);
+		// Ten lanes 0.86 high: zone 0 is centred at y -4.17, by a fish resting on the floor at -4.3,
+		// and the top zone at 3.57, by a fish floating at the surface.
 		zoneManager.topBoundary = Make("Top Boundary", 10, 4).transform;
-		zoneManager.bottomBoundary = Make("Bottom Boundary", 10, -4).transform;
+		zoneManager.bottomBoundary = Make("Bottom Boundary", 10, -4.6f).transform;
 		zoneManager.numZones = 10;
 		zoneManager.ShowZones = true;
 

@@ -21,6 +21,16 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
+	public void ClickingTheTitleFishMakesItJump() {
+		Start();
+		Run("wait 5");
+		Animator fin = Object.FindObjectOfType<TitleScreenFish>().finAnimator;
+		Assert.False(fin.GetBool("Jump"));
+		Run("click fish");
+		Assert.True(fin.GetBool("Jump"));
+	}
+
+	[Fact]
 	public void CreditsGoBackToTheTitleByButtonAndByEscape() {
 		Start();
 		Run("wait 5", "click credits", "wait 1");
@@ -107,23 +117,47 @@ public class JobTests : GameTest {
 
 	[Fact]
 	public void AFishIdlingOnTopGetsARocketFishInTheTopZoneOnceTheFishModesEnd() {
-		Start();
-		Play();
-		// The player keeps swimming at the surface; enemies are cleared so that it lives on.
-		for (int i = 0; i < 52; i++) {
-			Run("hold 0.5");
-			Assert.True(i >= 48 || Object.FindObjectOfType<RocketFish>() == null);
-			EnemyManager.Instance.RemoveLingeringEnemies();
-		}
+		RocketFish rocket = IdleUntilAnEnemyComes("hold");
 		Assert.True(Fish.IsFloatingOnTop);
-		for (int i = 0; i < 100 && GameObject.FindGameObjectsWithTag(Tags.OBSTACLE).Length == 0; i++) {
-			Run("hold 0.05");
-		}
-		RocketFish rocket = Object.FindObjectOfType<RocketFish>();
 		Zone top = ZoneManager.Instance.zones[ZoneManager.Instance.zones.Length - 1];
-		Assert.NotNull(rocket);
 		Assert.Equal(top.transform.position.y, rocket.transform.position.y);
 		Assert.True(top.IsClaimed());
+	}
+
+	[Fact]
+	public void AFishIdlingOnTheFloorIsKilledByARocketFishInZoneZero() {
+		RocketFish rocket = IdleUntilAnEnemyComes("wait");
+		Assert.True(Fish.IsSittingOnBottom);
+		Assert.Equal(ZoneManager.Instance.zones[0].transform.position.y, rocket.transform.position.y);
+		Assert.InRange(rocket.transform.position.y - Player.transform.position.y, -0.3f, 0.3f);
+		for (int i = 0; i < 100 && !Fish.IsDead; i++) {
+			Run("wait 0.05");
+			Object.FindObjectOfType<DoodadManager>().DeactivateAllRocks();
+		}
+		Assert.True(Fish.IsDead);
+		Assert.Single(GameObject.FindGameObjectsWithTag(Tags.OBSTACLE), enemy => enemy.transform.position.x < 0);
+		Assert.True(rocket.transform.position.x < 0);
+	}
+
+	/// <summary>
+	/// Plays on with the fish held at the surface or left on the floor, clearing enemies and rocks
+	/// so that it lives on, until the slow fish modes are over and the first enemy comes.
+	/// </summary>
+	RocketFish IdleUntilAnEnemyComes(string command) {
+		Start();
+		Play();
+		for (int i = 0; i < 52; i++) {
+			Run(command + " 0.5");
+			Assert.True(i >= 48 || Object.FindObjectOfType<RocketFish>() == null);
+			EnemyManager.Instance.RemoveLingeringEnemies();
+			Object.FindObjectOfType<DoodadManager>().DeactivateAllRocks();
+		}
+		for (int i = 0; i < 100 && GameObject.FindGameObjectsWithTag(Tags.OBSTACLE).Length == 0; i++) {
+			Run(command + " 0.05");
+		}
+		RocketFish rocket = Object.FindObjectOfType<RocketFish>();
+		Assert.NotNull(rocket);
+		return rocket;
 	}
 
 	[Fact]
