@@ -70,7 +70,7 @@ public class MinigameManager : Singleton<MinigameManager> , IMinigameManager {
         // screen changes.
         DisplayStatusText(ScreenManager.ScreenToString(screenManager.currentScreen.screen));
 
-        if (isPlaying) {
+        if (isPlaying && Debug.isDebugBuild) {
 
             float buttonWidth = 300;
             float buttonHeight = 125;

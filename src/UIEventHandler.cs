@@ -36,6 +36,10 @@ public class UIEventHandler : MonoBehaviour {
     RegisterEvents();
   }
 
+  void OnDisable() {
+    UnregisterEvents();
+  }
+
   void RegisterEvents() {
     Singleton<ScoreManager>.Instance.BestScoreChanged += HandleBestScoreChanged;
     Singleton<ScoreManager>.Instance.ScoreChanged += HandleScoreChanged;
@@ -44,6 +48,16 @@ public class UIEventHandler : MonoBehaviour {
     Singleton<ScoreManager>.Instance.ScoresInitialized += HandleScoresInitialized;
 
     Singleton<FishMinigameManager>.Instance.ResetGameEvent += HandleResetGameEvent;
+  }
+
+  void UnregisterEvents() {
+    Singleton<ScoreManager>.Instance.BestScoreChanged -= HandleBestScoreChanged;
+    Singleton<ScoreManager>.Instance.ScoreChanged -= HandleScoreChanged;
+    Singleton<ScoreManager>.Instance.MedalAwarded -= HandleMedalAwarded;
+    Singleton<ScoreManager>.Instance.ScoreResetEvent -= HandleScoreReset;
+    Singleton<ScoreManager>.Instance.ScoresInitialized -= HandleScoresInitialized;
+
+    Singleton<FishMinigameManager>.Instance.ResetGameEvent -= HandleResetGameEvent;
   }
 
   void HandleMedalAwarded() {

@@ -60,8 +60,8 @@ public class ZoneManager : Singleton<ZoneManager> {
 		int i = 0;
 
 		if (isRandom) {
-			// Integer Range excludes its max: 8 zones, 3 wanted gives starts 0 to 4.
-			i = Random.Range(0, numZones-numZonesToGet);
+			// Integer Range excludes its max: 8 zones, 3 wanted gives starts 0 to 5.
+			i = Random.Range(0, numZones-numZonesToGet+1);
 		}
 
 		List<Zone> list = new List<Zone>();

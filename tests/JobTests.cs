@@ -88,6 +88,13 @@ public class JobTests : GameTest {
 		Run("wait 5");
 		Assert.InRange(UI.UIScore, 9, 10);
 		Assert.Equal(UI.UIScore + "[color #e71215]m[/color]", UI.ScoreAndUnit);
+		// Disabled and enabled again, the UI handler still passes each change on once.
+		UI.enabled = false;
+		UI.enabled = true;
+		int raised = 0;
+		UI.UIScoreChanged += () => raised++;
+		ScoreManager.Instance.AddPoints(1);
+		Assert.Equal(1, raised);
 	}
 
 	[Fact]
@@ -328,7 +335,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void TheTemplateManagerRunsTheScreensWithItsButtons() {
+	public void TheTemplateManagerRunsTheScreensWithItsButtonsInADebugBuild() {
 		Start("--template");
 		Run("wait 0.1");
 		dfLabel status = GameObject.Find(Names.GUINames.STATUS_TEXT).GetComponent<dfLabel>();
@@ -338,6 +345,10 @@ public class JobTests : GameTest {
 		Run("click ready", "click Add 5 points.", "click Add 5 points.", "click Subtract 5 points.");
 		Assert.Equal("Playing", status.Text);
 		Assert.Equal(5, ScoreManager.Instance.Score);
+		Debug.isDebugBuild = false;
+		Run("click End Game", "wait 0.1");
+		Assert.Equal("Playing", status.Text);
+		Debug.isDebugBuild = true;
 		Run("click End Game", "wait 0.1");
 		Assert.Equal("GameOver", status.Text);
 		Assert.Equal(5, ScoreManager.Instance.BestScore);

@@ -54,6 +54,7 @@ namespace UnityEngine {
 			Input.Reset();
 			GUI.Reset();
 			Application.Reset();
+			Debug.isDebugBuild = true;
 			AudioSource.played.Clear();
 			Physics2D.Reset();
 			Social.Active = null;

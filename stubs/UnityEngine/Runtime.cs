@@ -88,9 +88,10 @@ namespace UnityEngine {
 	}
 
 	public static class Debug {
-		public static bool isDebugBuild {
-			get { return true; }
-		}
+		/// <summary>
+		/// A debug build, as in the editor, unless a test makes it a release build.
+		/// </summary>
+		public static bool isDebugBuild { get; set; } = true;
 
 		public static void Log(object message) {
 			Console.Error.WriteLine(message);
