@@ -164,7 +164,7 @@ public class CustomPlatformerCharacter2D : MonoBehaviour
 	
 	void SpawnLoopingBubbles()
 	{
-		GameObject bubbles = (GameObject) Instantiate (hoverFXPrefab, bubbleNode.transform.position, bubbleNode.transform.rotation);
+		GameObject bubbles = Instantiate (hoverFXPrefab, bubbleNode.transform.position, bubbleNode.transform.rotation);
 		bubbles.transform.parent = bubbleNode.transform;
 		hoverBubbleFX = bubbles;
 		// The looping bubbles start off and emit only while swimming.
@@ -177,7 +177,7 @@ public class CustomPlatformerCharacter2D : MonoBehaviour
 		// particle system.
 		if (jumpBubbleFX == null)
 		{
-			GameObject bubbles = (GameObject) Instantiate (jumpFXPrefab, bubbleNode.transform.position, bubbleNode.transform.rotation);
+			GameObject bubbles = Instantiate (jumpFXPrefab, bubbleNode.transform.position, bubbleNode.transform.rotation);
 			bubbles.transform.parent = bubbleNode.transform;
 			jumpBubbleFX = bubbles;
 		}
@@ -261,7 +261,7 @@ public class CustomPlatformerCharacter2D : MonoBehaviour
 		GetComponent<Rigidbody2D>().velocity = Vector2.zero;
 		// Pushes away from the killer's position. For example, a Rock's default magnitude of 3
 		// times 50 gives a force of 150.
-		Vector2 impactDirection = (Vector2) (transform.position - killer.position).normalized;
+		Vector2 impactDirection = (transform.position - killer.position).normalized;
 		float forceMagnitudeScalar = 50f;
 		float actualForceMagnitude = deathForceMagnitude * forceMagnitudeScalar;
 		Vector2 knockbackForce = impactDirection * actualForceMagnitude; 

@@ -87,7 +87,7 @@ public class DoodadManager : Singleton<DoodadManager>
 		
 		for (int i = 0; i < maxNumRocks; i++)
 		{
-			GameObject rock = (GameObject)Instantiate(rockPrefab, bottomSpawnPoint.position + rockOffset, Quaternion.identity);
+			GameObject rock = Instantiate(rockPrefab, bottomSpawnPoint.position + rockOffset, Quaternion.identity);
 			rock.name = "Rock" + i;
 			rock.transform.parent = rockContainer.transform;
 			rock.SetActive(false);

@@ -332,13 +332,13 @@ public class FishMinigameManager : Singleton<FishMinigameManager>, IMinigameMana
     }
 
     void SpawnFish() {
-        fish = (GameObject)Instantiate(fishPrefab, fishSpawn.position, Quaternion.identity);
+        fish = Instantiate(fishPrefab, fishSpawn.position, Quaternion.identity);
         Player = fish;
         playerCharacter = Player.GetComponent<CustomPlatformerCharacter2D>();
     }
 
     void SpawnTitleScreenFish() {
-        titleFish = (GameObject)Instantiate(titleScreenFishPrefab, titleFishSpawn.position, Quaternion.identity);
+        titleFish = Instantiate(titleScreenFishPrefab, titleFishSpawn.position, Quaternion.identity);
     }
 
     public void SetGravityPositive() {

@@ -39,9 +39,9 @@ public class ZoneManager : Singleton<ZoneManager> {
 			       bottomBoundary.position.y + height,
 			       0);
 
-			GameObject zone = Instantiate(zonePrefab, pos, zonePrefab.transform.rotation) as GameObject;
+			GameObject zone = Instantiate(zonePrefab, pos, zonePrefab.transform.rotation);
 			zone.transform.parent = transform;
-			Zone zone_s = zone.GetComponent<Zone>() as Zone;
+			Zone zone_s = zone.GetComponent<Zone>();
 			zone_s.SetSize(zoneHeight);
 			zones[i] = zone_s;
 		
