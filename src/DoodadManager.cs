@@ -78,7 +78,7 @@ public class DoodadManager : Singleton<DoodadManager>
 		InstantiateSeaweedPool();
 		InstantiateRockPool();
 		
-		SetupRocktimer();
+		SetupRockTimer();
 	}
 	
 	private void InstantiateRockPool()
@@ -111,7 +111,7 @@ public class DoodadManager : Singleton<DoodadManager>
 		}
 	}
 	
-	private void SetupRocktimer()
+	private void SetupRockTimer()
 	{
 		// Subscribed once in Start; SpawnRock re-arms the same timer itself, so the rock loop
 		// keeps running even while scrolling is paused.
@@ -139,7 +139,7 @@ public class DoodadManager : Singleton<DoodadManager>
 		
 		// Deactivated objects stay children of the container and keep being translated by the
 		// scroll loops; they are only repositioned when reactivated.
-		DeactivatOffscreenSeaweed();
+		DeactivateOffscreenSeaweed();
 		DeactivateOffscreenRocks();
 	}
 	
@@ -166,7 +166,7 @@ public class DoodadManager : Singleton<DoodadManager>
 		}
 	}
 
-	private void DeactivatOffscreenSeaweed()
+	private void DeactivateOffscreenSeaweed()
 	{
 		foreach (Transform seaweed in seaweedContainer.transform)
 		{

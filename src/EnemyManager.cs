@@ -347,11 +347,11 @@ public class EnemyManager : Singleton<EnemyManager>
 	
 	private void SpawnBigFish()
 	{
-		int startingZineIndex; 
+		int startingZoneIndex; 
 		
 		// Randomly start after top zone or middle zone
 		int[] possibleZoneStartIndexes = new int[] { 0, 5 };
-		startingZineIndex = possibleZoneStartIndexes[Random.Range(0, possibleZoneStartIndexes.Length)];
+		startingZoneIndex = possibleZoneStartIndexes[Random.Range(0, possibleZoneStartIndexes.Length)];
 		
 		
 		// Collect zones the fish is going to claim
@@ -359,12 +359,12 @@ public class EnemyManager : Singleton<EnemyManager>
 		
 		// Reads the prefab's zone count, since pooled instances share it.
 		int numZonesNeeded = bigFishPrefab.GetComponent<BigFish>().numZonesToUse;
-		for (int i = startingZineIndex; i <= startingZineIndex + numZonesNeeded - 1; i++)
+		for (int i = startingZoneIndex; i <= startingZoneIndex + numZonesNeeded - 1; i++)
 		{
 			zones.Add(ZoneManager.Instance.zones[i]);
 		}
 		
-		SpawnFishAtZones(GetUnuseBigFish(), zones);
+		SpawnFishAtZones(GetUnusedBigFish(), zones);
 		
 		SocialManager.Instance.UnlockAchievement(GameServiceIDs.ActiveWhaleAchievement, 100);
 		AudioManager.Instance.PlayWhaleSound();
@@ -483,7 +483,7 @@ public class EnemyManager : Singleton<EnemyManager>
 		return fish;
 	}
 	
-	private GameObject GetUnuseBigFish()
+	private GameObject GetUnusedBigFish()
 	{
 		GameObject fish = GetUnusedFishFromPool(bigFishPool);
 		
@@ -547,12 +547,12 @@ public class EnemyManager : Singleton<EnemyManager>
 			else 
 			{
 				// Get the average Y position in our zones
-				fishYPosition = GetAverageZonePostiionY(zones);
+				fishYPosition = GetAverageZonePositionY(zones);
 			}
 		}
 		else 
 		{
-			fishYPosition = GetAverageZonePostiionY(zones);
+			fishYPosition = GetAverageZonePositionY(zones);
 		}
 		
 		// Update position and rotation
@@ -579,14 +579,14 @@ public class EnemyManager : Singleton<EnemyManager>
 	// For when we have multiple zones, we need to grab the highest position
 	private float GetHighestZonePositionY(List<Zone> zones)
 	{
-		float highestPositonY = zones[0].gameObject.transform.position.y;
+		float highestPositionY = zones[0].gameObject.transform.position.y;
 		
 		foreach (Zone zone in zones)
 		{
-			highestPositonY = Mathf.Max(zone.gameObject.transform.position.y, highestPositonY);
+			highestPositionY = Mathf.Max(zone.gameObject.transform.position.y, highestPositionY);
 		}
 		
-		return highestPositonY;
+		return highestPositionY;
 	}
 	
 	private float GetLowestZonePositionY(List<Zone> zones)
@@ -601,7 +601,7 @@ public class EnemyManager : Singleton<EnemyManager>
 		return lowestZonePositionY;
 	}
 	
-	private float GetAverageZonePostiionY(List<Zone> zones)
+	private float GetAverageZonePositionY(List<Zone> zones)
 	{
 		float totalYPosition = 0;
 		

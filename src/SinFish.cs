@@ -137,13 +137,13 @@ public class SinFish : EnemyFish
 		// 2 give -45°, so the fish looks Up; anything within 30° looks Straight.
 		float angle = Mathf.Atan(dy / dx) * Rad2Deg;
 		
-		float angleThreshhold = 30;
+		float angleThreshold = 30;
 		
-		if (angle > angleThreshhold)
+		if (angle > angleThreshold)
 		{
 			return LookDirection.Down;
 		}
-		else if (angle < -angleThreshhold)
+		else if (angle < -angleThreshold)
 		{
 			return LookDirection.Up;
 		}
