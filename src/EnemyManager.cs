@@ -526,15 +526,15 @@ public class EnemyManager : Singleton<EnemyManager>
 		
 		if (shouldApplyAdvancedPositioning)
 		{
-			int bottomZoneClaimableIndex = ZoneManager.Instance.numZones - sinfish.numZonesToUse;
+			int topRunStartIndex = ZoneManager.Instance.numZones - sinfish.numZonesToUse;
 			
-			// The claimable bottom index is numZones minus the fish's zone count.
-			bool isBottomZoneClaimable = zones[0] == ZoneManager.Instance.zones[bottomZoneClaimableIndex];
+			// A run that reaches the top zone starts at numZones minus the fish's zone count.
+			bool isTopZone = zones[0] == ZoneManager.Instance.zones[topRunStartIndex];
 			bool isBottomZone = zones[0] == ZoneManager.Instance.zones[0];
 			
 			float A = sinfish.amplitude;
 			
-			if (isBottomZoneClaimable)
+			if (isTopZone)
 			{
 				// Get the highest Y position in our zones
 				fishYPosition = GetHighestZonePositionY(zones) - A;
@@ -624,13 +624,13 @@ public class EnemyManager : Singleton<EnemyManager>
 		// whatever list they had.
 		Zone zoneToBeginAt = fish.claimedZones[0];
 		
-		int bottomZoneClaimableIndex = ZoneManager.Instance.numZones - fish.numZonesToUse;
-		bool isBottomZoneClaimable = zoneToBeginAt == ZoneManager.Instance.zones[bottomZoneClaimableIndex];
+		int topRunStartIndex = ZoneManager.Instance.numZones - fish.numZonesToUse;
+		bool isTopZone = zoneToBeginAt == ZoneManager.Instance.zones[topRunStartIndex];
 		bool isBottomZone = zoneToBeginAt == ZoneManager.Instance.zones[0];
 		
 		// The wave's phase is flipped so its first swing heads toward a player idling at the top
 		// or bottom edge.
-		if (isBottomZoneClaimable && player.IsFloatingOnTop)
+		if (isTopZone && player.IsFloatingOnTop)
 		{
 			fish.InvertSinwave();
 		}

@@ -121,7 +121,7 @@ public class ScreenManager : MonoBehaviour
 
 		// Built before the switch so it names the screen being left. The checks below only log;
 		// the transition still happens.
-		string authorStateErrorMessage = string.Format( "Invalid state transion: {0} to {1}", ScreenToString(currentScreen.screen), ScreenToString(transitionToScreen) );
+		string invalidTransitionMessage = string.Format( "Invalid state transion: {0} to {1}", ScreenToString(currentScreen.screen), ScreenToString(transitionToScreen) );
 
 		switch( transitionToScreen ) {
 			case ScreenId.Splash:
@@ -132,43 +132,43 @@ public class ScreenManager : MonoBehaviour
 			}
 			case ScreenId.Title:
 			{
-				if( currentScreen.screen != ScreenId.Splash ) { Debug.LogError( authorStateErrorMessage ); }
+				if( currentScreen.screen != ScreenId.Splash ) { Debug.LogError( invalidTransitionMessage ); }
 				SwitchToScreen( ScreenId.Title );
 				break;
 			}
 			case ScreenId.Credits:
 			{
-				if( currentScreen.screen != ScreenId.Title ) { Debug.LogError( authorStateErrorMessage ); }
+				if( currentScreen.screen != ScreenId.Title ) { Debug.LogError( invalidTransitionMessage ); }
 				SwitchToScreen( ScreenId.Credits );
 				break;
 			}
 			case ScreenId.Ready:
 			{
-				if( currentScreen.screen != ScreenId.GameOver && currentScreen.screen != ScreenId.Title ) { Debug.LogError( authorStateErrorMessage ); }
+				if( currentScreen.screen != ScreenId.GameOver && currentScreen.screen != ScreenId.Title ) { Debug.LogError( invalidTransitionMessage ); }
 				SwitchToScreen( ScreenId.Ready );
 				break;
 			}
 			case ScreenId.Playing:
 			{
-				if( currentScreen.screen != ScreenId.GameOver && currentScreen.screen != ScreenId.Ready && currentScreen.screen != ScreenId.Paused ) { Debug.LogError( authorStateErrorMessage ); }
+				if( currentScreen.screen != ScreenId.GameOver && currentScreen.screen != ScreenId.Ready && currentScreen.screen != ScreenId.Paused ) { Debug.LogError( invalidTransitionMessage ); }
 				SwitchToScreen( ScreenId.Playing );
 				break;
 			}
 			case ScreenId.Paused:
 			{
-				if( currentScreen.screen != ScreenId.Playing ) { Debug.LogError( authorStateErrorMessage ); }
+				if( currentScreen.screen != ScreenId.Playing ) { Debug.LogError( invalidTransitionMessage ); }
 				SwitchToScreen( ScreenId.Paused );
 				break;
 			}
 			case ScreenId.GameOver:
 			{
-				if( currentScreen.screen != ScreenId.Playing ) { Debug.LogError( authorStateErrorMessage ); }
+				if( currentScreen.screen != ScreenId.Playing ) { Debug.LogError( invalidTransitionMessage ); }
 				SwitchToScreen( ScreenId.GameOver );
 				break;
 			}
 			default:
 			{
-				Debug.LogError( authorStateErrorMessage );
+				Debug.LogError( invalidTransitionMessage );
 				break;
 			}
 		}

@@ -78,10 +78,10 @@ public class SinFish : EnemyFish
 		// One full cycle per secondsPerOscillation. At 0.25 s alive with a 1 s period and no
 		// inversion, the phase is π/2 and the fish sits at +amplitude.
 		float radiansIndexInWave = (absoluteTime/secondsPerOscillation) + randomXOffset;
-		float dx = Mathf.Sin(radiansIndexInWave); // this gives us -1-1
+		float wave = Mathf.Sin(radiansIndexInWave); // this gives us -1-1
 		float dxPerFrame = desiredSpeedX * Time.deltaTime;
 
-		float dy = dx * amplitude;
+		float dy = wave * amplitude;
 
 		transform.position = new Vector3(transform.position.x + dxPerFrame, originalY + dy, 0);
 
