@@ -101,15 +101,15 @@ public class FishMinigameManager : Singleton<FishMinigameManager>, IMinigameMana
                 KillPlayer();
             }
             else if (Input.GetKeyDown("1")) {
-                ScoreManager.Instance.AddPoints(50);
+                ScoreManager.Instance.AddPoints(ScoreManager.BRONZE_SCORE);
                 KillPlayer();
             }
             else if (Input.GetKeyDown("2")) {
-                ScoreManager.Instance.AddPoints(75);
+                ScoreManager.Instance.AddPoints(ScoreManager.SILVER_SCORE);
                 KillPlayer();
             }
             else if (Input.GetKeyDown("3")) {
-                ScoreManager.Instance.AddPoints(125);
+                ScoreManager.Instance.AddPoints(ScoreManager.GOLD_SCORE);
                 KillPlayer();
             }
             if (Input.GetKeyDown(KeyCode.W)) {

@@ -50,15 +50,15 @@ public class MinigameManager : Singleton<MinigameManager> , IMinigameManager {
                 EndGame();
             }
             else if (Input.GetKeyDown("1")) {
-                ScoreManager.Instance.AddPoints(50);
+                ScoreManager.Instance.AddPoints(ScoreManager.BRONZE_SCORE);
                 EndGame();
             }
             else if (Input.GetKeyDown("2")) {
-                ScoreManager.Instance.AddPoints(75);
+                ScoreManager.Instance.AddPoints(ScoreManager.SILVER_SCORE);
                 EndGame();
             }
             else if (Input.GetKeyDown("3")) {
-                ScoreManager.Instance.AddPoints(125);
+                ScoreManager.Instance.AddPoints(ScoreManager.GOLD_SCORE);
                 EndGame();
             }
         }

@@ -5,10 +5,10 @@ public class ScoreManager : Singleton<ScoreManager> {
 
     public const int STARTING_SCORE = 0;
     /// <summary>
-    /// The enum values are the medal thresholds. They must stay equal to the *_SCORE constants and
-    /// rise in declaration order.
+    /// The enum values are the medal thresholds, the *_SCORE constants. They must rise in
+    /// declaration order.
     /// </summary>
-    public enum MedalType { None = 0, Bronze = 50, Silver = 75, Gold = 125 };
+    public enum MedalType { None = 0, Bronze = BRONZE_SCORE, Silver = SILVER_SCORE, Gold = GOLD_SCORE };
     public const int BRONZE_SCORE = 50;
     public const int SILVER_SCORE = 75;
     public const int GOLD_SCORE = 125;

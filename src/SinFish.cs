@@ -132,10 +132,9 @@ public class SinFish : EnemyFish
 		// Past this point dx ≤ 0. With dx = 0, dy/dx is ±infinity, giving ±90°, and 0/0 is NaN,
 		// which falls through to Straight.
 		float dy = (FishMinigameManager.Instance.Player.transform.position.y - transform.position.y);
-		const float Rad2Deg = 180 / Mathf.PI;
 		// Because dx is negative, a player above gives a negative angle. For example, dx -2 and dy
 		// 2 give -45°, so the fish looks Up; anything within 30° looks Straight.
-		float angle = Mathf.Atan(dy / dx) * Rad2Deg;
+		float angle = Mathf.Atan(dy / dx) * Mathf.Rad2Deg;
 		
 		float angleThreshold = 30;
 		

@@ -139,6 +139,7 @@ namespace UnityEngine {
 
 	public static class Mathf {
 		public const float PI = (float)Math.PI;
+		public const float Rad2Deg = 180 / PI;
 
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Atan(float f) { return (float)Math.Atan(f); }
