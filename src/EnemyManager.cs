@@ -347,11 +347,9 @@ public class EnemyManager : Singleton<EnemyManager>
 	
 	private void SpawnBigFish()
 	{
-		int startingZoneIndex; 
-		
 		// Randomly start after top zone or middle zone
 		int[] possibleZoneStartIndexes = new int[] { 0, 5 };
-		startingZoneIndex = possibleZoneStartIndexes[Random.Range(0, possibleZoneStartIndexes.Length)];
+		int startingZoneIndex = possibleZoneStartIndexes[Random.Range(0, possibleZoneStartIndexes.Length)];
 		
 		
 		// Collect zones the fish is going to claim
@@ -392,10 +390,8 @@ public class EnemyManager : Singleton<EnemyManager>
 			return;
 		}
 	
-		List<Zone> zones = new List<Zone>();
-		
 		int numZones = fish.GetComponent<EnemyFish>().numZonesToUse;
-		zones = ZoneManager.Instance.GetOpenZones(numZones, isRandom:true, requireOpen:true);
+		List<Zone> zones = ZoneManager.Instance.GetOpenZones(numZones, isRandom:true, requireOpen:true);
 
 		// GetOpenZones may return null when not enough zones are free; the fish then stays
 		// inactive in the pool.
@@ -611,9 +607,7 @@ public class EnemyManager : Singleton<EnemyManager>
 		}
 		
 		// Divides by zones.Count, so callers must pass a non-empty list.
-		float averageZonePositionY = totalYPosition / zones.Count;
-	
-		return averageZonePositionY;
+		return totalYPosition / zones.Count;
 	}
 	
 	private void SetupSinFishToHitIdlePlayer(SinFish fish)

@@ -113,7 +113,6 @@ public class GameDataManager : Singleton<GameDataManager> {
     public static bool GetBoolPreference(string key, bool defaultValue) {
         int defaultInt = defaultValue ? 1 : 0;
         // Any stored value of 1 or more counts as true. 0 and negative values count as false.
-        bool boolInPref = PlayerPrefs.GetInt(key, defaultInt) >=1 ? true : false;
-        return boolInPref;
+        return PlayerPrefs.GetInt(key, defaultInt) >= 1;
     }
 }

@@ -164,7 +164,7 @@ public class SocialManager : Singleton<SocialManager> {
 			rbAc.MarkAchievementEarned();
 		}
 
-		if ( authenticated != false && rbAc.status == RBAchievement.Status.EarnedUnsent ) {
+		if ( authenticated && rbAc.status == RBAchievement.Status.EarnedUnsent ) {
 			ReportAchievementProgress(rbAc, progress);
 		}
 	}
